@@ -229,7 +229,7 @@ public class AI_Controller : MonoBehaviour {
 			Debug.Log("patrol");
 			EnablePathFollowing(true,runAwayObject);
 			yield return typeof(WaitForEndOfFrame);
-		} else if (Vector3.Distance(runAwayObject.transform.position,transform.position) < meleeAttackDistance) {
+		} else if (Vector3.Distance(pathFollower.pathFindingScript.target.position,transform.position) < meleeAttackDistance) {
 			Debug.Log("idles");
 			EnablePathFollowing(false,null);
 			enemy = runAwayObject;
