@@ -66,7 +66,7 @@ namespace UnityEngine {
 			components.Add(component);
 			foreach (var field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 				var type = field.FieldType;
-				if (field.GetValue(component) == null && (type.Attributes & TypeAttributes.Serializable) != 0 && type.GetConstructor(Type.EmptyTypes) != null && !typeof(Object).IsAssignableFrom(type)) {
+				if (field.GetValue(component) == null && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && !typeof(Object).IsAssignableFrom(type)) {
 					field.SetValue(component, Activator.CreateInstance(type));
 				}
 			}
