@@ -42,8 +42,9 @@ public class Level {
 		gui.Game_completed = new GameObject("Completed window") { active = false };
 		foreach (var (x, z) in new[] { (1.5f, 0f), (2.5f, 0f), (-2f, 2f), (2f, 2.5f) }) Pickup("Candy", x, z);
 		Pickup("key", 3.2f, 0);
-		Pickup("Treasure_box", 4.5f, 0).name = "Box";
-		GameObject.Find("Box").AddComponent<Animation>();
+		var box = Pickup("Treasure_box", 4.5f, 0);
+		box.name = "Box";
+		box.AddComponent<Animation>();
 		player = new GameObject("Player") { tag = "Player" };
 		player.AddComponent<Collider>();
 		var pick = player.AddComponent<pick_coins>();
