@@ -132,7 +132,7 @@ public class AI_Controller : MonoBehaviour {
 	/// need timeScale above 0.
 	/// </summary>
 	public virtual IEnumerator playanimation (AI_Action action) {
-		animatedObject.animation.Play(currentAction.animationClip.name);
+		animatedObject.animation.Play(action.animationClip.name);
 		if (PlayerPrefs.GetInt("sound") == 1) {
 			as_player_dead.Play();
 		}
@@ -185,11 +185,8 @@ public class AI_Controller : MonoBehaviour {
 					is_kill_player = true;
 				} else {
 					Debug.Log("move is");
-					// Target out of range: drop it and return to Idle.
-					enemy = runAwayObject;
-					pathFollower.pathFindingScript.target = runAwayObject.transform;
-					EnablePathFollowing(false,null);
-					ManageAction(GetActionByID(AI_ActionTypes.Idle));
+					// Target out of range: chase it.
+					action = AI_ActionTypes.Move;
 				}
 			} else {
 				enemy = runAwayObject;
@@ -251,8 +248,8 @@ public class AI_Controller : MonoBehaviour {
 	}
 	
 	public virtual void Seek () {
-		// Dividing by customValue means a larger value turns more slowly.
-		transform.RotateAround(Vector3.up,Time.deltaTime / currentAction.customValue);
+		// customValue is the turning speed.
+		transform.RotateAround(Vector3.up,Time.deltaTime * currentAction.customValue);
 	}
 	
 	public virtual void Move () {

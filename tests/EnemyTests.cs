@@ -33,6 +33,7 @@ public class EnemyTests : LevelTest {
 	public void TheGuardKillsAPlayerInReach () {
 		PlayerAt(0, 4.3f, 2);
 		Assert.Equal(AI_ActionTypes.Attack, level.guard.currentAction.actionType);
+		Assert.True(Shown("Guard model: animation Attack played"));
 		var shown = screen.ToString();
 		Assert.True(shown.IndexOf("Blood shown") < shown.IndexOf("Game over window shown"));
 		Assert.False(gui.Game_Play_window.active);
@@ -40,11 +41,14 @@ public class EnemyTests : LevelTest {
 	}
 
 	[Fact]
-	public void APlayerSeenFartherAwayIsDroppedAndTheGuardIdles () {
-		PlayerAt(0, 3.6f, 3);
+	public void APlayerSeenFartherAwayIsChasedAndKilled () {
+		Run(1.5f);
+		PlayerAt(0, 3.6f, 0.3f);
 		Assert.True(Shown("move is"));
-		Assert.Equal(AI_ActionTypes.Idle, level.guard.currentAction.actionType);
-		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(AI_ActionTypes.Move, level.guard.currentAction.actionType);
+		Run(2);
+		Assert.True(Shown("Game over window shown"));
+		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]
@@ -139,7 +143,7 @@ public class EnemyTests : LevelTest {
 		PlayerAt(0, 0);
 		Assert.Null(sensor.triggeredObject);
 		var shown = screen.ToString();
-		Assert.InRange(shown.IndexOf("(0, 0, 5), size (3, 2, 3), RGBA(0, 1, 0, 0.5)"), 0, shown.IndexOf("(0, 0, 5), size (3, 2, 3), RGBA(1, 0, 0, 0.5)"));
+		Assert.InRange(shown.IndexOf("(0, 0, 5), size (3, 2, 3), RGBA(0, 1, 0, 0.5)"), 0, shown.IndexOf("size (3, 2, 3), RGBA(1, 0, 0, 0.5)"));
 	}
 
 	[Fact]
