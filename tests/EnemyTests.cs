@@ -143,7 +143,7 @@ public class EnemyTests : LevelTest {
 		PlayerAt(0, 0);
 		Assert.Null(sensor.triggeredObject);
 		var shown = screen.ToString();
-		Assert.InRange(shown.IndexOf("(0, 0, 5), size (3, 2, 3), RGBA(0, 1, 0, 0.5)"), 0, shown.IndexOf("size (3, 2, 3), RGBA(1, 0, 0, 0.5)"));
+		Assert.InRange(shown.IndexOf("(0, 0, 5), size (3, 2, 3), RGBA(0, 1, 0, 0.5)"), 0, shown.IndexOf("(0, 0, 4.88), size (3, 2, 3), RGBA(1, 0, 0, 0.5)"));
 	}
 
 	[Fact]
