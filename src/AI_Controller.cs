@@ -105,7 +105,7 @@ public class AI_Controller : MonoBehaviour {
 				}
 			}
 			// Re-sent every frame so per-frame behaviours such as Seek and Heal keep running.
-			SendMessage(((AI_ActionTypes)action.actionType).ToString());
+			SendMessage(action.actionType.ToString());
 		} else {
 			// An equal or lower priority cannot replace an action whose timer is still running.
 			if (action.actionPriority <= currentAction.actionPriority && timer > 0) {
@@ -114,7 +114,7 @@ public class AI_Controller : MonoBehaviour {
 			if (animatedObject.animation && action.animationClip) {
 				animatedObject.animation.CrossFade(action.animationClip.name);
 			}
-			if (((AI_ActionTypes)action.actionType).ToString() == "Attack") {
+			if (action.actionType.ToString() == "Attack") {
 				if (!animatedObject.animation.isPlaying) {
 					if (PlayerPrefs.GetInt("sound") == 1) {
 						as_player_dead.Play();
@@ -123,7 +123,7 @@ public class AI_Controller : MonoBehaviour {
 			}
 			currentAction = action;
 			timer = currentAction.actionDuration;
-			SendMessage(((AI_ActionTypes)action.actionType).ToString());
+			SendMessage(action.actionType.ToString());
 		}
 	}
 	

@@ -12,7 +12,7 @@ public class AI_StateVisualizing : MonoBehaviour {
 	/// </summary>
 	public virtual void Update () {
 		transform.LookAt(Camera.mainCamera.transform);
-		text.text = ((AI_ActionTypes)AIController.currentAction.actionType).ToString();
+		text.text = AIController.currentAction.actionType.ToString();
 	}
 	
 }

@@ -33,7 +33,7 @@ public class gamecontroll : MonoBehaviour {
 		slevel_no = Level_no;
 		// Full bar width is Screen.width / 5.5172. Update shrinks this same rect in proportion to
 		// the time left.
-		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f,(float)(Screen.height / 16));
+		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f,Screen.height / 16);
 		coins_get = 0;
 		text_coins.text = string.Empty + coins_get + "/" + total_coins;
 	}
@@ -43,7 +43,7 @@ public class gamecontroll : MonoBehaviour {
 		// Integer percent of time used, e.g. 15 s of 60 gives 25, so the bar shows 75%. It reaches
 		// 100 when times reaches total_time.
 		percentage = (int)(times * 100 / total_time);
-		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f * (100 - percentage) / 100,(float)(Screen.height / 16));
+		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f * (100 - percentage) / 100,Screen.height / 16);
 		text_percentage.text = string.Empty + (100 - percentage) + "%";
 		if (100 - percentage <= 0) {
 			gameover_window.active = true;
