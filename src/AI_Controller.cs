@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +90,7 @@ public class AI_Controller : MonoBehaviour {
 	/// action only counts down its timer; a non-looping clip that has finished ends it early.
 	/// </summary>
 	public virtual void ManageAction (AI_Action action) {
-		if (RuntimeServices.EqualityOperator(action, currentAction)) {
+		if (action == currentAction) {
 			if (timer > 0) {
 				timer -= Time.deltaTime;
 				if (currentAction.animationClip) {
