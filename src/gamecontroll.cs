@@ -35,7 +35,7 @@ public class gamecontroll : MonoBehaviour {
 		// the time left.
 		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f,Screen.height / 16);
 		coins_get = 0;
-		text_coins.text = string.Empty + coins_get + "/" + total_coins;
+		text_coins.text = coins_get + "/" + total_coins;
 	}
 	
 	public virtual void Update () {
@@ -44,7 +44,7 @@ public class gamecontroll : MonoBehaviour {
 		// 100 when times reaches total_time.
 		percentage = (int)(times * 100 / total_time);
 		gui_time_bar.pixelInset = new Rect(Screen.width / 11.2676f,Screen.height / 1.1034f,Screen.width / 5.5172f * (100 - percentage) / 100,Screen.height / 16);
-		text_percentage.text = string.Empty + (100 - percentage) + "%";
+		text_percentage.text = (100 - percentage) + "%";
 		if (100 - percentage <= 0) {
 			gameover_window.active = true;
 			Game_Play_window.active = false;
@@ -55,7 +55,7 @@ public class gamecontroll : MonoBehaviour {
 	
 	public virtual void coins_increment () {
 		coins_get += 1;
-		text_coins.text = string.Empty + coins_get + "/" + total_coins;
+		text_coins.text = coins_get + "/" + total_coins;
 	}
 	
 	
@@ -86,15 +86,15 @@ public class gamecontroll : MonoBehaviour {
 			gui_stars.texture = tex_Stars[total_stars];
 			Game_completed.active = true;
 			Game_Play_window.active = false;
-			current_level_star = PlayerPrefs.GetInt(("LevelStars" + slevel_no));
+			current_level_star = PlayerPrefs.GetInt("LevelStars" + slevel_no);
 			// Only a better result overwrites the stored stars for this level.
 			if (total_stars > current_level_star) {
-				PlayerPrefs.SetInt(("LevelStars" + slevel_no),total_stars);
+				PlayerPrefs.SetInt("LevelStars" + slevel_no,total_stars);
 			}
 			total_level_unlock = PlayerPrefs.GetInt("Total_unlock_levels");
 			// Unlocks the next level only when this is the furthest unlocked level or beyond it.
 			if (slevel_no >= total_level_unlock) {
-				PlayerPrefs.SetInt("Total_unlock_levels",(slevel_no + 1));
+				PlayerPrefs.SetInt("Total_unlock_levels",slevel_no + 1);
 			}
 			Time.timeScale = 0;
 		} else {

@@ -7,11 +7,9 @@ public class pick_coins : MonoBehaviour {
 	public AudioSource audio_key;
 
 	public virtual void Start () {
-		;
 	}
 	
 	public virtual void Update () {
-		;
 	}
 	
 	/// <summary>
@@ -36,7 +34,6 @@ public class pick_coins : MonoBehaviour {
 			}
 			Destroy(other.gameObject);
 		}
-		;
 	}
 	
 }
