@@ -22,7 +22,7 @@ public class AI_Controller : MonoBehaviour {
 	public AI_Action currentAction;
 	float meleeAttackDistance = 2;
 	float rangedAttackDistance = 20;
-	float lifeCriticalPecent = 0.3f;
+	float lifeCriticalPercent = 0.3f;
 	float currentLife;
 	float timer;
 	GameObject enemy;
@@ -149,8 +149,8 @@ public class AI_Controller : MonoBehaviour {
 		// Keeps turning toward the target after the kill. y is the sideways share of the direction
 		// (-1..1), so the turn is up to 100 degrees a frame.
 		if (is_kill_player == true) {
-			var angle = transform.InverseTransformPoint(enemy.transform.position);
-			var y = angle.x / angle.magnitude;
+			var localTarget = transform.InverseTransformPoint(enemy.transform.position);
+			var y = localTarget.x / localTarget.magnitude;
 			transform.Rotate(0,y * 100,0);
 		}
 		// Once the attack has started, no further decisions are made.
@@ -165,8 +165,8 @@ public class AI_Controller : MonoBehaviour {
 	}
 	
 	if (enemy != runAwayObject) {
-		// Flee below life * lifeCriticalPecent, e.g. 100 * 0.3 = 30.
-		if (currentLife < (life * lifeCriticalPecent)) {
+		// Flee below life * lifeCriticalPercent, e.g. 100 * 0.3 = 30.
+		if (currentLife < (life * lifeCriticalPercent)) {
 			action = AI_ActionTypes.RunAway;
 		} else if (enemy) {
 				float distance = Vector3.Distance(enemy.transform.position,transform.position);
@@ -175,8 +175,8 @@ public class AI_Controller : MonoBehaviour {
 					Debug.Log("attack is");
 					EnablePathFollowing(false,null);
 					action = AI_ActionTypes.Attack;
-					var angle = transform.InverseTransformPoint(enemy.transform.position);
-					var y = angle.x / angle.magnitude;
+					var localTarget = transform.InverseTransformPoint(enemy.transform.position);
+					var y = localTarget.x / localTarget.magnitude;
 					transform.Rotate(0,y * 10,0);
 					StartCoroutine(playanimation(GetActionByID(AI_ActionTypes.Attack)));
 					// Set here so the kill coroutine is started once.
@@ -270,8 +270,8 @@ if (pathFollower.pathFindingScript.noPathFound) {
 				ManageAction(GetActionByID(AI_ActionTypes.Idle));
 			}
 		} else if (Physics.Raycast(transform.position,enemy.transform.position - transform.position,rangedAttackDistance) == false) {
-			var angle = transform.InverseTransformPoint(enemy.transform.position);
-			var y = angle.x / angle.magnitude;
+			var localTarget = transform.InverseTransformPoint(enemy.transform.position);
+			var y = localTarget.x / localTarget.magnitude;
 			transform.Rotate(0,y * 10,0);
 			// Damage is dealt at most once per actionDuration.
 			if (timer <= 0) {
@@ -331,7 +331,7 @@ if (pathFollower.pathFindingScript.noPathFound) {
 	}
 	
 	public virtual void SetLifeCriticalPercent (float amount) {
-		lifeCriticalPecent = amount;
+		lifeCriticalPercent = amount;
 	}
 	
 }
